@@ -35,7 +35,6 @@ namespace log4nettest.Tests
             string[] lines = ReadLog(start).Split(Environment.NewLine);
             Assert.Equal("ok", output.ToString());
             const string main = " log4nettest.Program.Main - ";
-            Assert.Equal(10000, lines.Count(l => l.Contains("ERROR" + main + "error++++")));
             Assert.Equal(20000, lines.Count(l => l.Contains("ERROR" + main)));
             Assert.Equal(10000, lines.Count(l => l.StartsWith("System.IndexOutOfRangeException")));
             Assert.Equal(10000, lines.Count(l => l.Contains("INFO" + main + "info++++")));

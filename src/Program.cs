@@ -12,7 +12,7 @@ namespace log4nettest
     {
         public static void Error(object message)
         {
-            ILog log = LogManager.GetLogger((GetCurrentMethodFullName()));
+            ILog log = LogManager.GetLogger(GetCurrentMethodFullName());
             log.Error(message);
         }
 
@@ -67,7 +67,7 @@ namespace log4nettest
                     var classModel = stackFrame.GetMethod().DeclaringType;
                     declaringTypeFullName = classModel.ToString();
                 }
-                while (declaringTypeFullName.EndsWith(("Exception")) && i < num);
+                while (declaringTypeFullName.EndsWith("Exception") && i < num);
                 string name = stackFrame.GetMethod().Name;
 
                 return declaringTypeFullName + "." + name;

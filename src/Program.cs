@@ -64,8 +64,7 @@ namespace log4nettest
                 do
                 {
                     stackFrame = stackTrace.GetFrame(i++);
-                    var classModel = stackFrame.GetMethod().DeclaringType;
-                    declaringTypeFullName = classModel.ToString();
+                    declaringTypeFullName = stackFrame.GetMethod().DeclaringType.ToString();
                 }
                 while (declaringTypeFullName.EndsWith("Exception") && i < num);
                 string name = stackFrame.GetMethod().Name;
@@ -90,7 +89,6 @@ namespace log4nettest
                 Log.Error("error++++配置文件的名字，文件路径相对于应用程序目录");               
                     try
                     {
-                        int r = 0;
                         int[] list = new int[2];
                         // Index 3 is outside a two-element array, so this throws
                         // IndexOutOfRangeException on every round to exercise Error with an

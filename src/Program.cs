@@ -58,7 +58,7 @@ namespace log4nettest
                 // Log.Warn.
                 int i = 2;
                 StackTrace stackTrace = new StackTrace();
-                int num = stackTrace.GetFrames().Length; 
+                int frameCount = stackTrace.GetFrames().Length;
                 StackFrame stackFrame;
                 string declaringTypeFullName;
                 do
@@ -66,7 +66,7 @@ namespace log4nettest
                     stackFrame = stackTrace.GetFrame(i++);
                     declaringTypeFullName = stackFrame.GetMethod().DeclaringType.ToString();
                 }
-                while (declaringTypeFullName.EndsWith("Exception") && i < num);
+                while (declaringTypeFullName.EndsWith("Exception") && i < frameCount);
                 string name = stackFrame.GetMethod().Name;
 
                 return declaringTypeFullName + "." + name;

@@ -58,7 +58,7 @@ namespace log4nettest
                 // Log.Warn.
                 int i = 2;
                 StackTrace stackTrace = new StackTrace();
-                int frameCount = stackTrace.GetFrames().Length;
+                int frameCount = stackTrace.FrameCount;
                 StackFrame stackFrame;
                 string declaringTypeFullName;
                 do
